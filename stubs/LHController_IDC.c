@@ -130,10 +130,11 @@ static int check_flags(const char* text)
 
 static int open_controller(int kind, int baudrate, int64_t* controllerHandle)
 {
-    int i, slot;
+    int i, slot = 0;
     Settings* factory;
-    for (slot = 0; slot < SLOTS && controllers[slot].kind != KIND_FREE; slot++)
+    while (slot < SLOTS && controllers[slot].kind != KIND_FREE)
     {
+        slot++;
     }
     if (slot == SLOTS)
     {
