@@ -101,6 +101,11 @@ static int is_ipv4(const char* text)
     }
 }
 
+static int is_port(int port)
+{
+    return port >= 1 && port <= 65535;
+}
+
 static int is_baudrate(int baudrate)
 {
     return baudrate == 9600 || baudrate == 19200 || baudrate == 38400 || baudrate == 57600 || baudrate == 115200;
@@ -241,7 +246,7 @@ static int set_port(int64_t handle, int port, size_t field)
     {
         return LH_ERR_INVALIDHANDLE;
     }
-    if (port < 1 || port > 65535)
+    if (!is_port(port))
     {
         return LH_ERR_PARAMETER;
     }
@@ -253,7 +258,7 @@ static int set_port(int64_t handle, int port, size_t field)
 
 int LHController_CreateEtheConnectionByIP(char* serverIPAddress, int serverPort, int64_t* ControllerHandle)
 {
-    if (!is_ipv4(serverIPAddress) || serverPort < 1 || serverPort > 65535)
+    if (!is_ipv4(serverIPAddress) || !is_port(serverPort))
     {
         return LH_ERR_CREATEETHECON_FAILED;
     }
