@@ -493,9 +493,9 @@ namespace LHController_IDC_CS
         {
             unsafe
             {
-                fixed (int* Externaloutputmode_ptr = &Externalmode)
+                fixed (int* Externalmode_ptr = &Externalmode)
                 {
-                    return (LHController_ReadExternalInputIOmode(ControllerHandle, channelIndex, Externaloutputmode_ptr));
+                    return (LHController_ReadExternalInputIOmode(ControllerHandle, channelIndex, Externalmode_ptr));
                 }
             }
         }
